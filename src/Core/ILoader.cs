@@ -1,0 +1,7 @@
+namespace Selrifen.Core
+{
+    public interface ILoader
+    {
+        void Start();
+    }
+}
