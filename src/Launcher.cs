@@ -66,16 +66,16 @@ namespace Selrifen.Code.Launcher
                     string lastAppVersion = PlayerPrefs.GetString("AppVersion", null);
                     // With no outer file, the last shipped version seen is kept in PlayerPrefs;
                     // the cache is reset on first run or when the shipped version is greater.
-                    if (string.IsNullOrEmpty(lastAppVersion) || innerVersion.CompareTo(lastAppVersion) > 0)
+                    if (string.IsNullOrEmpty(lastAppVersion) || innerVersion != null && new Version(innerVersion) > new Version(lastAppVersion))
                     {
                         AssetsCacheManager.UpdateCacheVersion();
                         PlayerPrefs.SetString("AppVersion",innerVersion);
                     }
                 }
 
-                // Versions compare as strings, not numbers. Cleanup runs only when both versions
+                // Cleanup runs only when both versions
                 // are present and the shipped one is greater.
-                if (!string.IsNullOrEmpty(innerVersion) && !string.IsNullOrEmpty(outerVersion) && innerVersion.CompareTo(outerVersion) > 0)
+                if (!string.IsNullOrEmpty(innerVersion) && !string.IsNullOrEmpty(outerVersion) && new Version(innerVersion) > new Version(outerVersion))
                 {   
                     delFile(localPath);
                     AssetsCacheManager.UpdateCacheVersion();
@@ -90,7 +90,7 @@ namespace Selrifen.Code.Launcher
 
                     // Keeps the outer base version on record when it is greater than the shipped
                     // one.
-                    if (innerBaseVersion.CompareTo(outerBaseVersion) < 0)
+                    if (new Version(innerBaseVersion) < new Version(outerBaseVersion))
                     {
                         File.WriteAllText(PathUtils.GetReleaseResRootPath() + "/BaseVersion.txt", outerBaseVersion);
                     }

@@ -59,7 +59,6 @@ namespace UnityEngine
         }
     }
 
-    // Kept in a file, so they last from one start to the next.
     public static class PlayerPrefs
     {
         private static string FilePath => Application.persistentDataPath + "/PlayerPrefs.txt";

@@ -16,18 +16,18 @@ public class LauncherTests
         Application.persistentDataPath = root + "/Data";
         _shipped = root + "/Assets/GameAssets/Resources/";
         _downloads = root + "/Data/Assets/GameAssets/Resources/";
-        WriteVersion(_shipped, "2.0", "1.0");
+        WriteVersion(_shipped, "10.0", "9.0");
     }
 
     [Fact]
     public void UpgradeDeletesOldDownloadsAndRecordsGreaterBaseVersion()
     {
-        WriteVersion(_downloads, "1.0", "1.5");
+        WriteVersion(_downloads, "9.0", "10.0");
         File.WriteAllText(Folder(_downloads + "References/SelrifenUpdate/SelrifenUpdate.bytes"), "old");
         Start();
         Assert.Empty(Directory.GetFiles(_downloads, "*", SearchOption.AllDirectories));
         Assert.Equal(1, PlayerPrefs.GetInt("CacheVersion", 0));
-        Assert.Equal("1.5", File.ReadAllText(Application.persistentDataPath + "/BaseVersion.txt"));
+        Assert.Equal("10.0", File.ReadAllText(Application.persistentDataPath + "/BaseVersion.txt"));
     }
 
     [Fact]
@@ -35,15 +35,20 @@ public class LauncherTests
     {
         Start();
         Start();
-        Assert.Equal(1, PlayerPrefs.GetInt("CacheVersion", 0));
-        Assert.Equal("2.0", PlayerPrefs.GetString("AppVersion", null));
-        Assert.Equal(2, Log().Split('\n').Count(line => line.StartsWith("[Error] isRelease: True, platform: 2, dataPath: ")));
+        PlayerPrefs.SetString("AppVersion", "9.0");
+        Start();
+        File.Delete(_shipped + "Config/LocalVersion.xml");
+        Start();
+        Assert.Equal(2, PlayerPrefs.GetInt("CacheVersion", 0));
+        Assert.Equal("10.0", PlayerPrefs.GetString("AppVersion", null));
+        Assert.DoesNotContain("Exception", Log());
+        Assert.Equal(4, Log().Split('\n').Count(line => line.StartsWith("[Error] isRelease: True, platform: 2, dataPath: ")));
     }
 
     [Fact]
     public void LoaderTakesDownloadedAssemblyElseBuildCopy()
     {
-        WriteVersion(_downloads, "2.0", "1.0");
+        WriteVersion(_downloads, "10.0", "9.0");
         byte[] assembly = File.ReadAllBytes(typeof(Launcher).Assembly.Location);
         File.WriteAllBytes(Folder(_downloads + "References/SelrifenCore/SelrifenCore.bytes"), assembly);
         File.WriteAllBytes(Folder(_shipped + "References/SelrifenData/SelrifenData.bytes"), assembly);
